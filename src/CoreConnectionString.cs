@@ -1,0 +1,3 @@
+namespace Dravidor.Business.Csla
+{
+}
