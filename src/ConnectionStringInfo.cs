@@ -7,7 +7,7 @@ namespace Dravidor.Business.Csla
 	/// ConnectionStringInfo (read only object).
 	/// </summary>
 	[Serializable]
-	public class ConnectionStringInfo : ReadOnlyBaseHasId<ConnectionStringInfo>, IConnectionString
+	public class ConnectionStringInfo : ReadOnlyBaseHasIdMgd<ConnectionStringInfo>, IConnectionString
 	{
 		#region Business Properties
 		public string FileName { get; private set; }

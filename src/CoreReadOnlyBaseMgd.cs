@@ -1,4 +1,5 @@
 using System;
+using System.Linq.Expressions;
 
 namespace Dravidor.Business.Csla
 {
@@ -14,5 +15,12 @@ namespace Dravidor.Business.Csla
 		protected abstract string FriendlyNamePlural { get; }
 		string IFriendlyName.FriendlyNameSingular { get { return FriendlyNameSingular; } }
 		string IFriendlyName.FriendlyNamePlural { get { return FriendlyNamePlural; } }
+		/// <summary>
+		/// Registers the property named by the lambda, with its display name.
+		/// </summary>
+		protected static global::Csla.PropertyInfo<P> RP<P>(Expression<Func<T, object>> property, string friendlyName = null)
+		{
+			return RegisterProperty<P>(property, friendlyName);
+		}
 	}
 }
