@@ -47,10 +47,6 @@ namespace Dravidor.Business.Csla
 			{
 				Rows.Add(row);
 			}
-			protected override Type GetRowType()
-			{
-				return typeof(ConnectionStringRow);
-			}
 			protected override DataRow NewRowFromBuilder(DataRowBuilder builder)
 			{
 				return new ConnectionStringRow(builder);
