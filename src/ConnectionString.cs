@@ -326,6 +326,13 @@ namespace Dravidor.Business.Csla
 			dataTable.AddConnectionStringRow(row);
 			// The path is rebuilt on each save from the Folder and the Id.
 			GenerateFileName();
+			// The file holds the password, so on Unix it is made readable and writable by its owner
+			// alone before the values are written.
+			if (!OperatingSystem.IsWindows())
+			{
+				new FileStream(FileName, new FileStreamOptions { Mode = FileMode.OpenOrCreate, Access = FileAccess.Write, UnixCreateMode = UnixFileMode.UserRead | UnixFileMode.UserWrite }).Dispose();
+				File.SetUnixFileMode(FileName, UnixFileMode.UserRead | UnixFileMode.UserWrite);
+			}
 			ds.WriteXml(FileName);
 		}
 		protected override void DataPortal_DeleteSelf()

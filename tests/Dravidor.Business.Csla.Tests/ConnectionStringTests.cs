@@ -50,7 +50,9 @@ namespace Dravidor.Business.Csla.Tests
 
 			string fileName = Path.Combine(m_folder, connection.Id + ".xml");
 			Assert.Equal(fileName, connection.FileName);
+			// No one but the owner may read the file.
 			Assert.Contains("<Password>pw</Password>", File.ReadAllText(fileName));
+			if (!OperatingSystem.IsWindows()) Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(fileName));
 			Assert.False(connection.IsNew);
 		}
 
@@ -107,8 +109,10 @@ namespace Dravidor.Business.Csla.Tests
 				(opened.Id, opened.Name, opened.MachineName, opened.InstanceName, opened.DatabaseName, opened.IntegratedSecurity, opened.UserName, opened.Password, opened.IsArchived));
 
 			opened.DatabaseName = "Orders";
+			if (!OperatingSystem.IsWindows()) File.SetUnixFileMode(saved.FileName, File.GetUnixFileMode(saved.FileName) | UnixFileMode.OtherRead);
 			opened.Save();
 			Assert.Equal(saved.FileName, Assert.Single(Directory.GetFiles(m_folder)));
+			if (!OperatingSystem.IsWindows()) Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(saved.FileName));
 			ConnectionString reopened = await ConnectionString.GetConnectionStringAsync(saved.FileName);
 			Assert.Equal("Orders", reopened.DatabaseName);
 		}
