@@ -314,14 +314,14 @@ namespace Dravidor.Business.Csla
 			DsConnectionString.ConnectionStringRow row = dataTable.NewConnectionStringRow();
 			row.Id = m_id;
 			// Trimming here changes the object's own fields as well as the saved row, so the
-			// values in memory match the file.
+			// values in memory match the file. The password is kept as it is: its spaces count.
 			row.Name = m_name = m_name.Trim();
 			row.MachineName = m_machineName = m_machineName.Trim();
 			row.InstanceName = m_instanceName = m_instanceName.Trim();
 			row.DatabaseName = m_databaseName = m_databaseName.Trim();
 			row.IntegratedSecurity = m_integratedSecurity;
 			row.UserName = m_userName = m_userName.Trim();
-			row.Password = m_password = m_password.Trim();
+			row.Password = m_password;
 			row.IsArchived = m_isArchived;
 			dataTable.AddConnectionStringRow(row);
 			// The path is rebuilt on each save from the Folder and the Id.

@@ -46,12 +46,14 @@ namespace Dravidor.Business.Csla.Tests
 			connection = NewFilled(m_folder);
 			Assert.True(connection.IsValid);
 			Assert.Equal("srv SQLEXPRESS Sales sa", connection.Name);
+			connection.DatabaseName = " Sales ";
 			connection.Save();
 
 			string fileName = Path.Combine(m_folder, connection.Id + ".xml");
 			Assert.Equal(fileName, connection.FileName);
-			// No one but the owner may read the file.
-			Assert.Contains("<Password>pw</Password>", File.ReadAllText(fileName));
+			Assert.Contains("<DatabaseName>Sales</DatabaseName>", File.ReadAllText(fileName));
+			// The password keeps its spaces, and no one but the owner may read the file.
+			Assert.Contains("<Password> pw </Password>", File.ReadAllText(fileName));
 			if (!OperatingSystem.IsWindows()) Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(fileName));
 			Assert.False(connection.IsNew);
 		}
@@ -105,7 +107,7 @@ namespace Dravidor.Business.Csla.Tests
 			ConnectionString saved = NewFilled(m_folder).Save();
 			ConnectionString opened = ConnectionString.GetConnectionString(saved.FileName);
 			Assert.Equal(
-				(saved.Id, saved.Name, "srv", "SQLEXPRESS", "Sales", false, "sa", "pw", false),
+				(saved.Id, saved.Name, "srv", "SQLEXPRESS", "Sales", false, "sa", " pw ", false),
 				(opened.Id, opened.Name, opened.MachineName, opened.InstanceName, opened.DatabaseName, opened.IntegratedSecurity, opened.UserName, opened.Password, opened.IsArchived));
 
 			opened.DatabaseName = "Orders";
