@@ -60,15 +60,15 @@ namespace Dravidor.Business.Csla
 			}
 			else if (System.IO.File.Exists(FileName))
 			{
-				string[] sa = System.IO.File.ReadAllLines(FileName);
-				if (sa.Length == 0)
+				string[] lines = System.IO.File.ReadAllLines(FileName);
+				if (lines.Length == 0)
 				{
 				}
 				else
 				{
 					// Throws if the first line is not a valid Guid.
-					this.Id = new Guid(sa[0]);
-					if (sa.Length > 1) this.Name = sa[1];
+					this.Id = new Guid(lines[0]);
+					if (lines.Length > 1) this.Name = lines[1];
 					LoadValues();
 				}
 			}

@@ -23,11 +23,11 @@ namespace Dravidor.Business.Csla
 			List<T> list = new List<T>();
 			foreach (SolvitixPoint point in this)
 			{
-				T pp = new T();
-				pp.X = point.X;
-				pp.Y = point.Y;
-				pp.Z = point.Z;
-				list.Add(pp);
+				T copy = new T();
+				copy.X = point.X;
+				copy.Y = point.Y;
+				copy.Z = point.Z;
+				list.Add(copy);
 			}
 			return list;
 		}
@@ -67,8 +67,8 @@ namespace Dravidor.Business.Csla
         this.RaiseListChangedEvents = false;
         foreach (Dravidor.Business.Geometry.IPoint3d point in data)
         {
-          SolvitixPoint pp = DataPortal.FetchChild<SolvitixPoint>(new object[] { point });
-          Add(pp);
+          SolvitixPoint item = DataPortal.FetchChild<SolvitixPoint>(new object[] { point });
+          Add(item);
         }
         this.RaiseListChangedEvents = true;
       }
