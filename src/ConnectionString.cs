@@ -282,7 +282,7 @@ namespace Dravidor.Business.Csla
 			ds.ReadXml(FileName, System.Data.XmlReadMode.InferSchema);
 			DsConnectionString.ConnectionStringDataTable dataTable = ds.ConnectionString;
 			// Only the first row is read. A file with no rows throws here.
-			DsConnectionString.ConnectionStringRow row = (DsConnectionString.ConnectionStringRow)dataTable.Rows[0];
+			DsConnectionString.ConnectionStringRow row = dataTable[0];
 			m_id = row.Id;
 			m_name = row.Name;
 			m_machineName = row.MachineName;

@@ -13,7 +13,8 @@ namespace Dravidor.Business.Csla.Tests
 
 		public ConnectionStringTests()
 		{
-			// The application data folder of jobs 6 and 8 lies in a temporary folder.
+			// The application data folder, read by GetList(companyName, productName) and
+			// CurrentConnectionString, lies in a temporary folder.
 			Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "Dravidor.Business.Csla.Tests"));
 		}
 		public void Dispose()
@@ -49,7 +50,7 @@ namespace Dravidor.Business.Csla.Tests
 			connection.DatabaseName = " Sales ";
 			connection.Save();
 
-			string fileName = Path.Combine(m_folder, connection.Id + ".xml");
+			string fileName = Path.Combine(m_folder, connection.Id + ConnectionString.DOT_XML);
 			Assert.Equal(fileName, connection.FileName);
 			Assert.Contains("<DatabaseName>Sales</DatabaseName>", File.ReadAllText(fileName));
 			// The password keeps its spaces, and no one but the owner may read the file.
