@@ -1,3 +1,0 @@
-namespace Dravidor.Business.Csla
-{
-}
