@@ -52,9 +52,10 @@ namespace Dravidor.Business.Csla.Tests
 
 			string fileName = Path.Combine(m_folder, connection.Id + ConnectionString.DOT_XML);
 			Assert.Equal(fileName, connection.FileName);
-			Assert.Contains("<DatabaseName>Sales</DatabaseName>", File.ReadAllText(fileName));
+			string xml = File.ReadAllText(fileName);
+			Assert.Contains("<DatabaseName>Sales</DatabaseName>", xml);
 			// The password keeps its spaces, and no one but the owner may read the file.
-			Assert.Contains("<Password> pw </Password>", File.ReadAllText(fileName));
+			Assert.Contains("<Password> pw </Password>", xml);
 			if (!OperatingSystem.IsWindows()) Assert.Equal(UnixFileMode.UserRead | UnixFileMode.UserWrite, File.GetUnixFileMode(fileName));
 			Assert.False(connection.IsNew);
 		}
